@@ -1,0 +1,590 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Globalization;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+internal sealed partial class Launcher
+{
+	private StatusForm statusForm;
+
+	private bool isRunning;
+
+	private Patcher patcher;
+
+	private RunMode runMode;
+
+	private Launcher.LaunchSettings settings;
+
+	private List<string> loadedFiles;
+
+	public Launcher()
+	{
+		this.statusForm = new StatusForm(this);
+	}
+
+	public string GetBaseDirectory()
+	{
+		return PathHelper.cj.sm(AppDomain.CurrentDomain.BaseDirectory);
+	}
+
+	public string GetTempDirectory()
+	{
+		return PathHelper.cj.sm(Path.GetTempPath()) + ResourceStrings.ny(1077668425);
+	}
+
+	public string GetMainFilePath()
+	{
+		return this.GetBaseDirectory() + ResourceStrings.ny(1077668375);
+	}
+
+	public string GetSettingsFilePath()
+	{
+		return this.GetSettings().js() + ResourceStrings.ny(1077668358);
+	}
+
+	public string GetCommonDataDirectory()
+	{
+		return PathHelper.cj.sm(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + ResourceStrings.ny(1077668411);
+	}
+
+	public string GetLogFilePath()
+	{
+		return this.GetBaseDirectory() + ResourceStrings.ny(1077668830);
+	}
+
+	public bool GetIsRunning()
+	{
+		return this.isRunning;
+	}
+
+	public void SetIsRunning(bool value)
+	{
+		this.isRunning = value;
+	}
+
+	public Patcher GetPatcher()
+	{
+		return this.patcher;
+	}
+
+	public void SetPatcher(Patcher value)
+	{
+		this.patcher = value;
+	}
+
+	public RunMode GetRunMode()
+	{
+		return this.runMode;
+	}
+
+	public void SetRunMode(RunMode value)
+	{
+		this.runMode = value;
+	}
+
+	public string GetProductVersion()
+	{
+		return Application.ProductVersion;
+	}
+
+	public string GetShortVersion()
+	{
+		string[] parts = Application.ProductVersion.Split(new char[] { '.' });
+		return string.Format(ResourceStrings.ny(1077668851), parts[0], parts[1], parts[2]);
+	}
+
+	public DateTime GetBuildDate()
+	{
+		return new DateTime(2023, 5, 9);
+	}
+
+	public string GetAppTitle()
+	{
+		return ResourceStrings.ny(1077671918);
+	}
+
+	public string GetProductName()
+	{
+		return ResourceStrings.ny(1077668834);
+	}
+
+	public Launcher.LaunchSettings GetSettings()
+	{
+		return this.settings;
+	}
+
+	public void SetSettings(Launcher.LaunchSettings value)
+	{
+		this.settings = value;
+	}
+
+	public List<string> GetLoadedFiles()
+	{
+		return this.loadedFiles;
+	}
+
+	public void SetLoadedFiles(List<string> value)
+	{
+		this.loadedFiles = value;
+	}
+
+	public void Initialize()
+	{
+		this.SetSettings(new Launcher.LaunchSettings());
+		this.SetPatcher(new Patcher(this));
+		this.SetLoadedFiles(new List<string>());
+	}
+
+	public void ShowStatus(string text, bool showLink)
+	{
+		this.statusForm.Show();
+		this.statusForm.TopMost = true;
+		Application.DoEvents();
+		this.statusForm.TopMost = false;
+		this.statusForm.SetStatusText(text);
+		this.statusForm.SetLinkVisible(showLink);
+		Application.DoEvents();
+	}
+
+	public void HideStatus()
+	{
+		this.statusForm.Hide();
+		Application.DoEvents();
+	}
+
+	public DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+	{
+		this.HideStatus();
+		return MessageBox.Show(text, caption, buttons, icon);
+	}
+
+	public DialogResult ShowInfo(string text)
+	{
+		return this.ShowMessage(text, ResourceStrings.ny(1077668746), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+	}
+
+	public DialogResult ShowError(string text)
+	{
+		return this.ShowMessage(text, ResourceStrings.ny(1077668794), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+	}
+
+	public bool EnsureDirectory(string path)
+	{
+		bool result = false;
+		if (!Directory.Exists(path))
+		{
+			try
+			{
+				Directory.CreateDirectory(path);
+			}
+			catch (Exception ex)
+			{
+				this.ShowError(string.Format(ResourceStrings.ny(1077668774), path, ex.Message));
+				return result;
+			}
+		}
+		result = true;
+		return result;
+	}
+
+	public bool Run(IntPtr owner)
+	{
+		bool result = false;
+		this.SetRunMode(Environment.CommandLine.ToUpper().Contains(ResourceStrings.ny(1077668641)) ? RunMode.Extended : RunMode.Standard);
+		if (this.GetRunMode() == RunMode.Extended)
+		{
+			if (!this.TryConfigureFromArguments())
+			{
+				return result;
+			}
+		}
+		else if (!this.TryParseShortArguments())
+		{
+			return result;
+		}
+		Launcher.LaunchSettings current = this.GetSettings();
+		current.js(new Session());
+		current.vx().ru(string.Format(ResourceStrings.ny(1077668654), this.GetBaseDirectory()), ResourceStrings.ny(1077668041), Session.SessionState.Started);
+		current.vx().zd(current.jy());
+		current.js(current.vx().zh());
+		current.vy().kt = true;
+		current.vy().wi();
+		if (this.GetRunMode() == RunMode.Extended && current.vy().td() == ResultCode.NotFound)
+		{
+			ConfigStore storedConfig = new ConfigStore();
+			if (storedConfig.aav())
+			{
+				string storedPath;
+				if (storedConfig.ua(current.ke(), out storedPath))
+				{
+					current.ju(storedPath);
+				}
+			}
+		}
+		if (!current.vy().zv(current.ju()))
+		{
+			this.ShowInfo(string.Format(ResourceStrings.ny(1077668094), this.GetAppTitle()));
+			string selectedPath = current.vy().td(owner);
+			if (!current.vy().zv(selectedPath))
+			{
+				return result;
+			}
+			ConfigStore config = new ConfigStore();
+			if (config.aav())
+			{
+				config.ua(current.vy().zs().th, selectedPath);
+				config.aay();
+			}
+			current.ju(selectedPath);
+		}
+		current.js(current.vx().zi());
+		current.vz().Put(current.jz());
+		current.vz().kt = true;
+		current.vz().wi();
+		if (string.IsNullOrEmpty(current.ka()))
+		{
+			current.js(PathResolver.si(current.vz(), current.vu()));
+		}
+		else
+		{
+			current.js(PathResolver.si(current.vz(), current.ka()));
+		}
+		current.ka(current.wa().om);
+		current.js(current.wa().oi);
+		current.jt(string.Format(ResourceStrings.ny(1077668311), current.js(), current.ka()));
+		current.ke(current.vy().zs().th);
+		current.jv(current.vy().zs().ti);
+		current.kb(current.vz().Take().sy);
+		current.kc(current.vz().Take().sx);
+		ScriptRunner runner = new ScriptRunner(current.jy() + ResourceStrings.ny(1077668297));
+		current.kf(runner.__n85af12f440aa423b7bb3f1b7(ResourceStrings.ny(1077668342), ResourceStrings.ny(1077668324), string.Empty));
+		result = true;
+		return result;
+	}
+
+	public bool TryConfigureFromArguments()
+	{
+		bool result = false;
+		string value = string.Empty;
+		string tablePath = string.Empty;
+		string gameDirectory = string.Empty;
+		string targetDirectory = string.Empty;
+		if (this.TryGetArgument(ResourceStrings.ny(1077668244), Environment.CommandLine, out value))
+		{
+			tablePath = value;
+		}
+		if (this.TryGetArgument(ResourceStrings.ny(1077668225), Environment.CommandLine, out value))
+		{
+			gameDirectory = value;
+		}
+		if (this.TryGetArgument(ResourceStrings.ny(1077668237), Environment.CommandLine, out value))
+		{
+			targetDirectory = value;
+		}
+		LaunchOption option = LaunchOption.None;
+		if (this.TryGetArgument(ResourceStrings.ny(1077668281), Environment.CommandLine, out value))
+		{
+			this.GetSettings().js(this.ParseGameType(value, out option));
+			this.GetSettings().js(option);
+		}
+		if (this.GetSettings().vv() == GameType.None)
+		{
+			this.ShowError(ResourceStrings.ny(1077668260));
+			return result;
+		}
+		this.GetSettings().jx(PathHelper.cj.sm(gameDirectory));
+		if (!Directory.Exists(this.GetSettings().jx()))
+		{
+			this.ShowError(string.Format(ResourceStrings.ny(1077668202), this.GetSettings().jx()));
+			return result;
+		}
+		InstallLocator locator = new InstallLocator(this.GetSettings().jx());
+		locator.yh();
+		this.GetSettings().jy(locator.ou());
+		this.GetSettings().jw(locator.ov());
+		this.GetSettings().js(locator.yg());
+		if (!Directory.Exists(this.GetSettings().jy()))
+		{
+			this.ShowError(string.Format(ResourceStrings.ny(1077669619), this.GetSettings().jy()));
+			return result;
+		}
+		this.GetSettings().js(PathHelper.cj.sm(targetDirectory));
+		if (!Directory.Exists(this.GetSettings().js()))
+		{
+			this.ShowError(string.Format(ResourceStrings.ny(1077669450), this.GetSettings().js()));
+			return result;
+		}
+		this.GetSettings().jz(PathHelper.cj.so(this.GetSettings().js()));
+		TableReader reader = new TableReader();
+		if (!reader.LoadFile(tablePath))
+		{
+			this.ShowError(string.Format(ResourceStrings.ny(1077669423), tablePath, reader.Log()));
+			return result;
+		}
+		this.GetLoadedFiles().Add(tablePath);
+		string productSection = string.Empty;
+		string variantSection = string.Empty;
+		switch (this.GetSettings().vv())
+		{
+			case GameType.First:
+			case GameType.Second:
+			case GameType.Third:
+			case GameType.Fourth:
+				productSection = ResourceStrings.ny(1077669794);
+				variantSection = ResourceStrings.ny(1077669794);
+				break;
+		}
+		int row = 0;
+		bool productFound = false;
+		bool failed = false;
+		do
+		{
+			if (!reader.SelectRow(row))
+			{
+				this.ShowError(string.Format(ResourceStrings.ny(1077669713), tablePath, reader.Log()));
+				return result;
+			}
+			if (reader.CurrentKey() == productSection && reader.Mode() == EntryKind.Section)
+			{
+				failed = !reader.TryGetField(ResourceStrings.ny(1077669666), out value);
+				if (failed)
+				{
+					break;
+				}
+				this.GetSettings().js(Convert.ToInt32(value));
+				failed = !reader.TryGetField(ResourceStrings.ny(1077669678), out value);
+				if (failed)
+				{
+					break;
+				}
+				this.GetSettings().ke(value);
+				productFound = true;
+			}
+			if (reader.CurrentKey() == variantSection && reader.Mode() == EntryKind.Section)
+			{
+				string fieldName = null;
+				switch (this.GetSettings().vv())
+				{
+					case GameType.First:
+						fieldName = ResourceStrings.ny(1077662393);
+						break;
+					case GameType.Second:
+					case GameType.Third:
+						fieldName = ResourceStrings.ny(1077669082);
+						break;
+					case GameType.Fourth:
+						fieldName = ResourceStrings.ny(1077669062);
+						break;
+				}
+				if (fieldName != null)
+				{
+					failed = !reader.TryGetField(fieldName, out value);
+					if (!failed)
+					{
+						this.GetSettings().kd(value);
+					}
+				}
+			}
+			row++;
+		}
+		while (row < reader.Rows().Count);
+		if (failed)
+		{
+			this.ShowError(string.Format(ResourceStrings.ny(1077669713), tablePath, reader.Log()));
+			return result;
+		}
+		if (!productFound)
+		{
+			this.ShowError(string.Format(ResourceStrings.ny(1077669105), tablePath));
+			return result;
+		}
+		result = true;
+		return result;
+	}
+
+	public bool TryParseShortArguments()
+	{
+		bool result = false;
+		string value;
+		if (this.TryGetArgument(ResourceStrings.ny(1077668990), Environment.CommandLine, out value))
+		{
+			this.GetSettings().jt(PathHelper.cj.sm(value));
+		}
+		if (string.IsNullOrEmpty(this.GetSettings().jt()))
+		{
+			this.ShowError(ResourceStrings.ny(1077668973));
+			return result;
+		}
+		this.GetSettings().js(this.GetContainingDirectory(this.GetSettings().jt(), true));
+		this.GetSettings().jy(this.GetContainingDirectory(this.GetSettings().jt(), false));
+		if (this.TryGetArgument(ResourceStrings.ny(1077669318), Environment.CommandLine, out value))
+		{
+			this.GetSettings().ju(value);
+		}
+		if (this.TryGetArgument(ResourceStrings.ny(1077669367), Environment.CommandLine, out value))
+		{
+			this.GetSettings().jv(value);
+		}
+		if (this.TryGetArgument(ResourceStrings.ny(1077669350), Environment.CommandLine, out value))
+		{
+			this.GetSettings().jx(PathHelper.cj.sm(value));
+		}
+		if (this.TryGetArgument(ResourceStrings.ny(1077669267), Environment.CommandLine, out value))
+		{
+			this.GetSettings().jw(value);
+		}
+		decimal version;
+		if (decimal.TryParse(this.GetSettings().jw().Replace(ResourceStrings.ny(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out version))
+		{
+			this.GetSettings().js(version);
+		}
+		else
+		{
+			this.ShowError(ResourceStrings.ny(1077669278));
+			return result;
+		}
+		this.GetSettings().jz(PathHelper.cj.so(this.GetSettings().js()));
+		this.GetSettings().ka(PathHelper.cj.so(this.GetSettings().jt()));
+		result = true;
+		return result;
+	}
+
+	private bool TryGetArgument(string name, string commandLine, out string value)
+	{
+		value = string.Empty;
+		int index = commandLine.ToUpper().IndexOf(string.Format(ResourceStrings.ny(1077669241), name));
+		if (index < 0)
+		{
+			return false;
+		}
+		string rest = commandLine.Substring(index + name.Length + 2);
+		index = rest.ToUpper().IndexOf(string.Format(ResourceStrings.ny(1077669221), name));
+		if (index < 0)
+		{
+			return false;
+		}
+		rest = rest.Substring(0, index);
+		if (rest.StartsWith(ResourceStrings.ny(1077671525)) && rest.EndsWith(ResourceStrings.ny(1077671525)))
+		{
+			value = rest.Substring(1, rest.Length - 2);
+		}
+		else
+		{
+			value = rest;
+		}
+		return true;
+	}
+
+	private GameType ParseGameType(string value, out LaunchOption option)
+	{
+		option = LaunchOption.None;
+		string key = value.ToLower();
+		if (key == ResourceStrings.ny(1077669230))
+		{
+			return GameType.First;
+		}
+		if (key == ResourceStrings.ny(1077669144))
+		{
+			return GameType.Second;
+		}
+		if (key == ResourceStrings.ny(1077669122))
+		{
+			return GameType.Third;
+		}
+		if (key == ResourceStrings.ny(1077669132))
+		{
+			option = LaunchOption.Variant1;
+			return GameType.Fourth;
+		}
+		if (key == ResourceStrings.ny(1077669174))
+		{
+			option = LaunchOption.Variant2;
+			return GameType.Fourth;
+		}
+		return GameType.None;
+	}
+
+	private string GetContainingDirectory(string path, bool firstLevel)
+	{
+		string result = string.Empty;
+		if (string.IsNullOrEmpty(path))
+		{
+			return result;
+		}
+		path = PathHelper.cj.sn(path.Trim());
+		int segmentLength = PathHelper.cj.sm(path, ResourceStrings.ny(1077671541));
+		if (segmentLength == -1)
+		{
+			return result;
+		}
+		if (!path.Substring(path.Length - segmentLength).ToUpper().StartsWith(ResourceStrings.ny(1077669152)))
+		{
+			return result;
+		}
+		string directory = PathHelper.cj.sm(path.Substring(0, path.Length - segmentLength));
+		if (firstLevel)
+		{
+			return directory;
+		}
+		directory = PathHelper.cj.sn(directory.Trim());
+		segmentLength = PathHelper.cj.sm(directory, ResourceStrings.ny(1077671541));
+		if (segmentLength == -1)
+		{
+			return result;
+		}
+		if (!directory.Substring(directory.Length - segmentLength).ToUpper().StartsWith(ResourceStrings.ny(1077669162)))
+		{
+			return result;
+		}
+		return PathHelper.cj.sm(directory.Substring(0, directory.Length - segmentLength));
+	}
+
+	internal sealed partial class LaunchSettings
+	{
+		private string targetDirectory;
+
+		private string filePath;
+
+		private string installPath;
+
+		private string productName;
+
+		private string versionText;
+
+		private decimal version;
+
+		private string gameDirectory;
+
+		private string rootDirectory;
+
+		private string directoryName;
+
+		private string fileName;
+
+		private int productNumber;
+
+		private string recordName;
+
+		private string recordKey;
+
+		private GameType gameType;
+
+		private LaunchOption launchOption;
+
+		private string variantKey;
+
+		private string productId;
+
+		private string scriptValue;
+
+		private Session session;
+
+		private ShortcutInfo shortcut;
+
+		private RecordStore recordStore;
+
+		private RecordEntry recordEntry;
+	}
+}
