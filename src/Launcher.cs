@@ -44,7 +44,7 @@ internal sealed partial class Launcher
 		return this.GetSettings().js() + ResourceStrings.ny(1077668358);
 	}
 
-	public string GetCommonDataDirectory()
+	public static string GetCommonDataDirectory()
 	{
 		return PathHelper.cj.sm(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + ResourceStrings.ny(1077668411);
 	}
@@ -346,7 +346,7 @@ internal sealed partial class Launcher
 				this.ShowError(string.Format(ResourceStrings.ny(1077669713), tablePath, reader.Log()));
 				return result;
 			}
-			if (reader.CurrentKey() == productSection && reader.Mode() == EntryKind.Section)
+			if (reader.CurrentKey() == productSection && reader.Mode() == EntryKind.Data)
 			{
 				failed = !reader.TryGetField(ResourceStrings.ny(1077669666), out value);
 				if (failed)
@@ -362,7 +362,7 @@ internal sealed partial class Launcher
 				this.GetSettings().ke(value);
 				productFound = true;
 			}
-			if (reader.CurrentKey() == variantSection && reader.Mode() == EntryKind.Section)
+			if (reader.CurrentKey() == variantSection && reader.Mode() == EntryKind.Data)
 			{
 				string fieldName = null;
 				switch (this.GetSettings().vv())

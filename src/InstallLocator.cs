@@ -1,0 +1,41 @@
+using System.Globalization;
+
+/// <summary>
+///   Reads the installation of a game from the INI file in its directory:
+///   [Game] Root=the root folder of the host, Version=its version.
+/// </summary>
+internal sealed class InstallLocator
+{
+	private string gameDirectory;
+	private string rootDirectory = string.Empty;
+	private string versionText = string.Empty;
+
+	public InstallLocator(string gameDirectory)
+	{
+		this.gameDirectory = gameDirectory;
+	}
+
+	public void yh()
+	{
+		ScriptRunner runner = new ScriptRunner(this.gameDirectory + "Game.ini");
+		this.rootDirectory = PathHelper.cj.sm(runner.__n85af12f440aa423b7bb3f1b7("Game", "Root", string.Empty));
+		this.versionText = runner.__n85af12f440aa423b7bb3f1b7("Game", "Version", string.Empty);
+	}
+
+	public string ou()
+	{
+		return this.rootDirectory;
+	}
+
+	public string ov()
+	{
+		return this.versionText;
+	}
+
+	public decimal yg()
+	{
+		decimal result;
+		decimal.TryParse(this.versionText.Replace(ResourceStrings.ny(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out result);
+		return result;
+	}
+}

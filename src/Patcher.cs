@@ -1,0 +1,9 @@
+internal sealed class Patcher
+{
+	private Launcher host;
+
+	public Patcher(Launcher host)
+	{
+		this.host = host;
+	}
+}
