@@ -147,6 +147,7 @@ internal sealed class DatabaseInstaller
 		bool result = false;
 		if (!this.DeleteSettings(id, false))
 		{
+			this.Host().GetSettings().GetDatabase().RollbackTransaction();
 			return result;
 		}
 		name = string.Empty;

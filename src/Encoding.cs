@@ -51,7 +51,7 @@ internal sealed class TableReader
 		Stream stream = null;
 		try
 		{
-			stream = new FileStream(this.fileName, FileMode.Open);
+			stream = new FileStream(this.fileName, FileMode.Open, FileAccess.Read);
 			TextReader reader = new StreamReader(stream, encoding);
 			string item;
 			while ((item = reader.ReadLine()) != null)

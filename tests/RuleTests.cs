@@ -39,7 +39,11 @@ public class RuleTests : IDisposable
 		string path = Path.Combine(this.home, "table.csv");
 		File.WriteAllText(path, "PRODUCT;1;NUMBER;ID\nPRODUCT;0;7;\"A;B\"\nPRODUCT;2;x\nBROKEN\n");
 		TableReader reader = new TableReader();
-		Assert.True(reader.LoadFile(path));
+		using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+		{
+			// another reader holds the table open: reading it needs no write access
+			Assert.True(reader.LoadFile(path));
+		}
 		Assert.True(reader.SelectRow(0));
 		Assert.Equal(EntryKind.Header, reader.Mode());
 		Assert.True(reader.SelectRow(1));
