@@ -152,7 +152,7 @@ internal sealed class TableReader
 		bool result = false;
 		value = string.Empty;
 		Dictionary<string, int> dictionary = (Dictionary<string, int>)this.columns[this.currentKey];
-		if (dictionary.ContainsKey(name))
+		if (dictionary.ContainsKey(name) && dictionary[name] < this.fields.Count)
 		{
 			value = this.fields[dictionary[name]].ToString();
 			result = true;

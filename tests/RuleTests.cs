@@ -37,7 +37,7 @@ public class RuleTests : IDisposable
 	public void TableReaderReadsHeaderAndDataRows()
 	{
 		string path = Path.Combine(this.home, "table.csv");
-		File.WriteAllText(path, "PRODUCT;1;NUMBER;ID\nPRODUCT;0;7;\"A;B\"\nPRODUCT;2;x\nBROKEN\n");
+		File.WriteAllText(path, "PRODUCT;1;NUMBER;ID\nPRODUCT;0;7;\"A;B\"\nPRODUCT;2;x\nBROKEN\nPRODUCT;0;8\n");
 		TableReader reader = new TableReader();
 		using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
 		{
@@ -53,6 +53,8 @@ public class RuleTests : IDisposable
 		Assert.False(reader.TryGetField("NAME", out value));
 		Assert.False(reader.SelectRow(2));
 		Assert.False(reader.SelectRow(3));
+		Assert.True(reader.SelectRow(4));
+		Assert.False(reader.TryGetField("ID", out value));
 		Assert.False(new TableReader().LoadFile(Path.Combine(this.home, "missing.csv")));
 	}
 
