@@ -35,7 +35,7 @@ internal sealed class InstallLocator
 	public decimal yg()
 	{
 		decimal result;
-		decimal.TryParse(this.versionText.Replace(ResourceStrings.ny(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out result);
+		decimal.TryParse(this.versionText.Replace(ResourceStrings.Get(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out result);
 		return result;
 	}
 }

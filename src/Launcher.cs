@@ -31,27 +31,27 @@ internal sealed partial class Launcher
 
 	public string GetTempDirectory()
 	{
-		return PathHelper.cj.sm(Path.GetTempPath()) + ResourceStrings.ny(1077668425);
+		return PathHelper.cj.sm(Path.GetTempPath()) + ResourceStrings.Get(1077668425);
 	}
 
 	public string GetMainFilePath()
 	{
-		return this.GetBaseDirectory() + ResourceStrings.ny(1077668375);
+		return this.GetBaseDirectory() + ResourceStrings.Get(1077668375);
 	}
 
 	public string GetSettingsFilePath()
 	{
-		return this.GetSettings().js() + ResourceStrings.ny(1077668358);
+		return this.GetSettings().js() + ResourceStrings.Get(1077668358);
 	}
 
 	public static string GetCommonDataDirectory()
 	{
-		return PathHelper.cj.sm(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + ResourceStrings.ny(1077668411);
+		return PathHelper.cj.sm(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + ResourceStrings.Get(1077668411);
 	}
 
 	public string GetLogFilePath()
 	{
-		return this.GetBaseDirectory() + ResourceStrings.ny(1077668830);
+		return this.GetBaseDirectory() + ResourceStrings.Get(1077668830);
 	}
 
 	public bool GetIsRunning()
@@ -92,7 +92,7 @@ internal sealed partial class Launcher
 	public string GetShortVersion()
 	{
 		string[] parts = Application.ProductVersion.Split(new char[] { '.' });
-		return string.Format(ResourceStrings.ny(1077668851), parts[0], parts[1], parts[2]);
+		return string.Format(ResourceStrings.Get(1077668851), parts[0], parts[1], parts[2]);
 	}
 
 	public DateTime GetBuildDate()
@@ -102,12 +102,12 @@ internal sealed partial class Launcher
 
 	public string GetAppTitle()
 	{
-		return ResourceStrings.ny(1077671918);
+		return ResourceStrings.Get(1077671918);
 	}
 
 	public string GetProductName()
 	{
-		return ResourceStrings.ny(1077668834);
+		return ResourceStrings.Get(1077668834);
 	}
 
 	public Launcher.LaunchSettings GetSettings()
@@ -162,12 +162,12 @@ internal sealed partial class Launcher
 
 	public DialogResult ShowInfo(string text)
 	{
-		return this.ShowMessage(text, ResourceStrings.ny(1077668746), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+		return this.ShowMessage(text, ResourceStrings.Get(1077668746), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 	}
 
 	public DialogResult ShowError(string text)
 	{
-		return this.ShowMessage(text, ResourceStrings.ny(1077668794), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+		return this.ShowMessage(text, ResourceStrings.Get(1077668794), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 	}
 
 	public bool EnsureDirectory(string path)
@@ -181,7 +181,7 @@ internal sealed partial class Launcher
 			}
 			catch (Exception ex)
 			{
-				this.ShowError(string.Format(ResourceStrings.ny(1077668774), path, ex.Message));
+				this.ShowError(string.Format(ResourceStrings.Get(1077668774), path, ex.Message));
 				return result;
 			}
 		}
@@ -192,7 +192,7 @@ internal sealed partial class Launcher
 	public bool Run(IntPtr owner)
 	{
 		bool result = false;
-		this.SetRunMode(Environment.CommandLine.ToUpper().Contains(ResourceStrings.ny(1077668641)) ? RunMode.Extended : RunMode.Standard);
+		this.SetRunMode(Environment.CommandLine.ToUpper().Contains(ResourceStrings.Get(1077668641)) ? RunMode.Extended : RunMode.Standard);
 		if (this.GetRunMode() == RunMode.Extended)
 		{
 			if (!this.TryConfigureFromArguments())
@@ -206,7 +206,7 @@ internal sealed partial class Launcher
 		}
 		Launcher.LaunchSettings current = this.GetSettings();
 		current.js(new Session());
-		current.vx().ru(string.Format(ResourceStrings.ny(1077668654), this.GetBaseDirectory()), ResourceStrings.ny(1077668041), Session.SessionState.Started);
+		current.vx().ru(string.Format(ResourceStrings.Get(1077668654), this.GetBaseDirectory()), ResourceStrings.Get(1077668041), Session.SessionState.Started);
 		current.vx().zd(current.jy());
 		current.js(current.vx().zh());
 		current.vy().kt = true;
@@ -225,7 +225,7 @@ internal sealed partial class Launcher
 		}
 		if (!current.vy().zv(current.ju()))
 		{
-			this.ShowInfo(string.Format(ResourceStrings.ny(1077668094), this.GetAppTitle()));
+			this.ShowInfo(string.Format(ResourceStrings.Get(1077668094), this.GetAppTitle()));
 			string selectedPath = current.vy().td(owner);
 			if (!current.vy().zv(selectedPath))
 			{
@@ -253,13 +253,13 @@ internal sealed partial class Launcher
 		}
 		current.ka(current.wa().om);
 		current.js(current.wa().oi);
-		current.jt(string.Format(ResourceStrings.ny(1077668311), current.js(), current.ka()));
+		current.jt(string.Format(ResourceStrings.Get(1077668311), current.js(), current.ka()));
 		current.ke(current.vy().zs().th);
 		current.jv(current.vy().zs().ti);
 		current.kb(current.vz().Take().sy);
 		current.kc(current.vz().Take().sx);
-		ScriptRunner runner = new ScriptRunner(current.jy() + ResourceStrings.ny(1077668297));
-		current.kf(runner.__n85af12f440aa423b7bb3f1b7(ResourceStrings.ny(1077668342), ResourceStrings.ny(1077668324), string.Empty));
+		ScriptRunner runner = new ScriptRunner(current.jy() + ResourceStrings.Get(1077668297));
+		current.kf(runner.__n85af12f440aa423b7bb3f1b7(ResourceStrings.Get(1077668342), ResourceStrings.Get(1077668324), string.Empty));
 		result = true;
 		return result;
 	}
@@ -271,33 +271,33 @@ internal sealed partial class Launcher
 		string tablePath = string.Empty;
 		string gameDirectory = string.Empty;
 		string targetDirectory = string.Empty;
-		if (this.TryGetArgument(ResourceStrings.ny(1077668244), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077668244), Environment.CommandLine, out value))
 		{
 			tablePath = value;
 		}
-		if (this.TryGetArgument(ResourceStrings.ny(1077668225), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077668225), Environment.CommandLine, out value))
 		{
 			gameDirectory = value;
 		}
-		if (this.TryGetArgument(ResourceStrings.ny(1077668237), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077668237), Environment.CommandLine, out value))
 		{
 			targetDirectory = value;
 		}
 		LaunchOption option = LaunchOption.None;
-		if (this.TryGetArgument(ResourceStrings.ny(1077668281), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077668281), Environment.CommandLine, out value))
 		{
 			this.GetSettings().js(this.ParseGameType(value, out option));
 			this.GetSettings().js(option);
 		}
 		if (this.GetSettings().vv() == GameType.None)
 		{
-			this.ShowError(ResourceStrings.ny(1077668260));
+			this.ShowError(ResourceStrings.Get(1077668260));
 			return result;
 		}
 		this.GetSettings().jx(PathHelper.cj.sm(gameDirectory));
 		if (!Directory.Exists(this.GetSettings().jx()))
 		{
-			this.ShowError(string.Format(ResourceStrings.ny(1077668202), this.GetSettings().jx()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077668202), this.GetSettings().jx()));
 			return result;
 		}
 		InstallLocator locator = new InstallLocator(this.GetSettings().jx());
@@ -307,20 +307,20 @@ internal sealed partial class Launcher
 		this.GetSettings().js(locator.yg());
 		if (!Directory.Exists(this.GetSettings().jy()))
 		{
-			this.ShowError(string.Format(ResourceStrings.ny(1077669619), this.GetSettings().jy()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669619), this.GetSettings().jy()));
 			return result;
 		}
 		this.GetSettings().js(PathHelper.cj.sm(targetDirectory));
 		if (!Directory.Exists(this.GetSettings().js()))
 		{
-			this.ShowError(string.Format(ResourceStrings.ny(1077669450), this.GetSettings().js()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669450), this.GetSettings().js()));
 			return result;
 		}
 		this.GetSettings().jz(PathHelper.cj.so(this.GetSettings().js()));
 		TableReader reader = new TableReader();
 		if (!reader.LoadFile(tablePath))
 		{
-			this.ShowError(string.Format(ResourceStrings.ny(1077669423), tablePath, reader.Log()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669423), tablePath, reader.Log()));
 			return result;
 		}
 		this.GetLoadedFiles().Add(tablePath);
@@ -332,8 +332,8 @@ internal sealed partial class Launcher
 			case GameType.Second:
 			case GameType.Third:
 			case GameType.Fourth:
-				productSection = ResourceStrings.ny(1077669794);
-				variantSection = ResourceStrings.ny(1077669794);
+				productSection = ResourceStrings.Get(1077669794);
+				variantSection = ResourceStrings.Get(1077669794);
 				break;
 		}
 		int row = 0;
@@ -343,18 +343,18 @@ internal sealed partial class Launcher
 		{
 			if (!reader.SelectRow(row))
 			{
-				this.ShowError(string.Format(ResourceStrings.ny(1077669713), tablePath, reader.Log()));
+				this.ShowError(string.Format(ResourceStrings.Get(1077669713), tablePath, reader.Log()));
 				return result;
 			}
 			if (reader.CurrentKey() == productSection && reader.Mode() == EntryKind.Data)
 			{
-				failed = !reader.TryGetField(ResourceStrings.ny(1077669666), out value);
+				failed = !reader.TryGetField(ResourceStrings.Get(1077669666), out value);
 				if (failed)
 				{
 					break;
 				}
 				this.GetSettings().js(Convert.ToInt32(value));
-				failed = !reader.TryGetField(ResourceStrings.ny(1077669678), out value);
+				failed = !reader.TryGetField(ResourceStrings.Get(1077669678), out value);
 				if (failed)
 				{
 					break;
@@ -368,14 +368,14 @@ internal sealed partial class Launcher
 				switch (this.GetSettings().vv())
 				{
 					case GameType.First:
-						fieldName = ResourceStrings.ny(1077662393);
+						fieldName = ResourceStrings.Get(1077662393);
 						break;
 					case GameType.Second:
 					case GameType.Third:
-						fieldName = ResourceStrings.ny(1077669082);
+						fieldName = ResourceStrings.Get(1077669082);
 						break;
 					case GameType.Fourth:
-						fieldName = ResourceStrings.ny(1077669062);
+						fieldName = ResourceStrings.Get(1077669062);
 						break;
 				}
 				if (fieldName != null)
@@ -392,12 +392,12 @@ internal sealed partial class Launcher
 		while (row < reader.Rows().Count);
 		if (failed)
 		{
-			this.ShowError(string.Format(ResourceStrings.ny(1077669713), tablePath, reader.Log()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669713), tablePath, reader.Log()));
 			return result;
 		}
 		if (!productFound)
 		{
-			this.ShowError(string.Format(ResourceStrings.ny(1077669105), tablePath));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669105), tablePath));
 			return result;
 		}
 		result = true;
@@ -408,41 +408,41 @@ internal sealed partial class Launcher
 	{
 		bool result = false;
 		string value;
-		if (this.TryGetArgument(ResourceStrings.ny(1077668990), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077668990), Environment.CommandLine, out value))
 		{
 			this.GetSettings().jt(PathHelper.cj.sm(value));
 		}
 		if (string.IsNullOrEmpty(this.GetSettings().jt()))
 		{
-			this.ShowError(ResourceStrings.ny(1077668973));
+			this.ShowError(ResourceStrings.Get(1077668973));
 			return result;
 		}
 		this.GetSettings().js(this.GetContainingDirectory(this.GetSettings().jt(), true));
 		this.GetSettings().jy(this.GetContainingDirectory(this.GetSettings().jt(), false));
-		if (this.TryGetArgument(ResourceStrings.ny(1077669318), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077669318), Environment.CommandLine, out value))
 		{
 			this.GetSettings().ju(value);
 		}
-		if (this.TryGetArgument(ResourceStrings.ny(1077669367), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077669367), Environment.CommandLine, out value))
 		{
 			this.GetSettings().jv(value);
 		}
-		if (this.TryGetArgument(ResourceStrings.ny(1077669350), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077669350), Environment.CommandLine, out value))
 		{
 			this.GetSettings().jx(PathHelper.cj.sm(value));
 		}
-		if (this.TryGetArgument(ResourceStrings.ny(1077669267), Environment.CommandLine, out value))
+		if (this.TryGetArgument(ResourceStrings.Get(1077669267), Environment.CommandLine, out value))
 		{
 			this.GetSettings().jw(value);
 		}
 		decimal version;
-		if (decimal.TryParse(this.GetSettings().jw().Replace(ResourceStrings.ny(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out version))
+		if (decimal.TryParse(this.GetSettings().jw().Replace(ResourceStrings.Get(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out version))
 		{
 			this.GetSettings().js(version);
 		}
 		else
 		{
-			this.ShowError(ResourceStrings.ny(1077669278));
+			this.ShowError(ResourceStrings.Get(1077669278));
 			return result;
 		}
 		this.GetSettings().jz(PathHelper.cj.so(this.GetSettings().js()));
@@ -454,19 +454,19 @@ internal sealed partial class Launcher
 	private bool TryGetArgument(string name, string commandLine, out string value)
 	{
 		value = string.Empty;
-		int index = commandLine.ToUpper().IndexOf(string.Format(ResourceStrings.ny(1077669241), name));
+		int index = commandLine.ToUpper().IndexOf(string.Format(ResourceStrings.Get(1077669241), name));
 		if (index < 0)
 		{
 			return false;
 		}
 		string rest = commandLine.Substring(index + name.Length + 2);
-		index = rest.ToUpper().IndexOf(string.Format(ResourceStrings.ny(1077669221), name));
+		index = rest.ToUpper().IndexOf(string.Format(ResourceStrings.Get(1077669221), name));
 		if (index < 0)
 		{
 			return false;
 		}
 		rest = rest.Substring(0, index);
-		if (rest.StartsWith(ResourceStrings.ny(1077671525)) && rest.EndsWith(ResourceStrings.ny(1077671525)))
+		if (rest.StartsWith(ResourceStrings.Get(1077671525)) && rest.EndsWith(ResourceStrings.Get(1077671525)))
 		{
 			value = rest.Substring(1, rest.Length - 2);
 		}
@@ -481,24 +481,24 @@ internal sealed partial class Launcher
 	{
 		option = LaunchOption.None;
 		string key = value.ToLower();
-		if (key == ResourceStrings.ny(1077669230))
+		if (key == ResourceStrings.Get(1077669230))
 		{
 			return GameType.First;
 		}
-		if (key == ResourceStrings.ny(1077669144))
+		if (key == ResourceStrings.Get(1077669144))
 		{
 			return GameType.Second;
 		}
-		if (key == ResourceStrings.ny(1077669122))
+		if (key == ResourceStrings.Get(1077669122))
 		{
 			return GameType.Third;
 		}
-		if (key == ResourceStrings.ny(1077669132))
+		if (key == ResourceStrings.Get(1077669132))
 		{
 			option = LaunchOption.Variant1;
 			return GameType.Fourth;
 		}
-		if (key == ResourceStrings.ny(1077669174))
+		if (key == ResourceStrings.Get(1077669174))
 		{
 			option = LaunchOption.Variant2;
 			return GameType.Fourth;
@@ -514,12 +514,12 @@ internal sealed partial class Launcher
 			return result;
 		}
 		path = PathHelper.cj.sn(path.Trim());
-		int segmentLength = PathHelper.cj.sm(path, ResourceStrings.ny(1077671541));
+		int segmentLength = PathHelper.cj.sm(path, ResourceStrings.Get(1077671541));
 		if (segmentLength == -1)
 		{
 			return result;
 		}
-		if (!path.Substring(path.Length - segmentLength).ToUpper().StartsWith(ResourceStrings.ny(1077669152)))
+		if (!path.Substring(path.Length - segmentLength).ToUpper().StartsWith(ResourceStrings.Get(1077669152)))
 		{
 			return result;
 		}
@@ -529,12 +529,12 @@ internal sealed partial class Launcher
 			return directory;
 		}
 		directory = PathHelper.cj.sn(directory.Trim());
-		segmentLength = PathHelper.cj.sm(directory, ResourceStrings.ny(1077671541));
+		segmentLength = PathHelper.cj.sm(directory, ResourceStrings.Get(1077671541));
 		if (segmentLength == -1)
 		{
 			return result;
 		}
-		if (!directory.Substring(directory.Length - segmentLength).ToUpper().StartsWith(ResourceStrings.ny(1077669162)))
+		if (!directory.Substring(directory.Length - segmentLength).ToUpper().StartsWith(ResourceStrings.Get(1077669162)))
 		{
 			return result;
 		}

@@ -140,9 +140,4 @@ internal static class ResourceStrings
 	{
 		return ResourceStrings.texts[id];
 	}
-
-	public static string ny(int id)
-	{
-		return ResourceStrings.Get(id);
-	}
 }
