@@ -21,7 +21,7 @@ internal sealed class FileCopier
 		bool result = false;
 		try
 		{
-			File.Copy(this.source, PathHelper.cj.sm(this.targetDirectory) + Path.GetFileName(this.source), true);
+			File.Copy(this.source, PathHelper.Paths.WithSeparator(this.targetDirectory) + Path.GetFileName(this.source), true);
 		}
 		catch (Exception ex)
 		{

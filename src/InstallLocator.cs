@@ -18,7 +18,7 @@ internal sealed class InstallLocator
 	public void yh()
 	{
 		ScriptRunner runner = new ScriptRunner(this.gameDirectory + "Game.ini");
-		this.rootDirectory = PathHelper.cj.sm(runner.__n85af12f440aa423b7bb3f1b7("Game", "Root", string.Empty));
+		this.rootDirectory = PathHelper.Paths.WithSeparator(runner.__n85af12f440aa423b7bb3f1b7("Game", "Root", string.Empty));
 		this.versionText = runner.__n85af12f440aa423b7bb3f1b7("Game", "Version", string.Empty);
 	}
 

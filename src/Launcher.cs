@@ -26,12 +26,12 @@ internal sealed partial class Launcher
 
 	public string GetBaseDirectory()
 	{
-		return PathHelper.cj.sm(AppDomain.CurrentDomain.BaseDirectory);
+		return PathHelper.Paths.WithSeparator(AppDomain.CurrentDomain.BaseDirectory);
 	}
 
 	public string GetTempDirectory()
 	{
-		return PathHelper.cj.sm(Path.GetTempPath()) + ResourceStrings.Get(1077668425);
+		return PathHelper.Paths.WithSeparator(Path.GetTempPath()) + ResourceStrings.Get(1077668425);
 	}
 
 	public string GetMainFilePath()
@@ -46,7 +46,7 @@ internal sealed partial class Launcher
 
 	public static string GetCommonDataDirectory()
 	{
-		return PathHelper.cj.sm(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + ResourceStrings.Get(1077668411);
+		return PathHelper.Paths.WithSeparator(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + ResourceStrings.Get(1077668411);
 	}
 
 	public string GetLogFilePath()
@@ -294,7 +294,7 @@ internal sealed partial class Launcher
 			this.ShowError(ResourceStrings.Get(1077668260));
 			return result;
 		}
-		this.GetSettings().jx(PathHelper.cj.sm(gameDirectory));
+		this.GetSettings().jx(PathHelper.Paths.WithSeparator(gameDirectory));
 		if (!Directory.Exists(this.GetSettings().jx()))
 		{
 			this.ShowError(string.Format(ResourceStrings.Get(1077668202), this.GetSettings().jx()));
@@ -310,13 +310,13 @@ internal sealed partial class Launcher
 			this.ShowError(string.Format(ResourceStrings.Get(1077669619), this.GetSettings().jy()));
 			return result;
 		}
-		this.GetSettings().js(PathHelper.cj.sm(targetDirectory));
+		this.GetSettings().js(PathHelper.Paths.WithSeparator(targetDirectory));
 		if (!Directory.Exists(this.GetSettings().js()))
 		{
 			this.ShowError(string.Format(ResourceStrings.Get(1077669450), this.GetSettings().js()));
 			return result;
 		}
-		this.GetSettings().jz(PathHelper.cj.so(this.GetSettings().js()));
+		this.GetSettings().jz(PathHelper.Paths.LastSegmentName(this.GetSettings().js()));
 		TableReader reader = new TableReader();
 		if (!reader.LoadFile(tablePath))
 		{
@@ -410,7 +410,7 @@ internal sealed partial class Launcher
 		string value;
 		if (this.TryGetArgument(ResourceStrings.Get(1077668990), Environment.CommandLine, out value))
 		{
-			this.GetSettings().jt(PathHelper.cj.sm(value));
+			this.GetSettings().jt(PathHelper.Paths.WithSeparator(value));
 		}
 		if (string.IsNullOrEmpty(this.GetSettings().jt()))
 		{
@@ -429,7 +429,7 @@ internal sealed partial class Launcher
 		}
 		if (this.TryGetArgument(ResourceStrings.Get(1077669350), Environment.CommandLine, out value))
 		{
-			this.GetSettings().jx(PathHelper.cj.sm(value));
+			this.GetSettings().jx(PathHelper.Paths.WithSeparator(value));
 		}
 		if (this.TryGetArgument(ResourceStrings.Get(1077669267), Environment.CommandLine, out value))
 		{
@@ -445,8 +445,8 @@ internal sealed partial class Launcher
 			this.ShowError(ResourceStrings.Get(1077669278));
 			return result;
 		}
-		this.GetSettings().jz(PathHelper.cj.so(this.GetSettings().js()));
-		this.GetSettings().ka(PathHelper.cj.so(this.GetSettings().jt()));
+		this.GetSettings().jz(PathHelper.Paths.LastSegmentName(this.GetSettings().js()));
+		this.GetSettings().ka(PathHelper.Paths.LastSegmentName(this.GetSettings().jt()));
 		result = true;
 		return result;
 	}
@@ -513,8 +513,8 @@ internal sealed partial class Launcher
 		{
 			return result;
 		}
-		path = PathHelper.cj.sn(path.Trim());
-		int segmentLength = PathHelper.cj.sm(path, ResourceStrings.Get(1077671541));
+		path = PathHelper.Paths.WithoutSeparator(path.Trim());
+		int segmentLength = PathHelper.Paths.LastSegmentLength(path, ResourceStrings.Get(1077671541));
 		if (segmentLength == -1)
 		{
 			return result;
@@ -523,13 +523,13 @@ internal sealed partial class Launcher
 		{
 			return result;
 		}
-		string directory = PathHelper.cj.sm(path.Substring(0, path.Length - segmentLength));
+		string directory = PathHelper.Paths.WithSeparator(path.Substring(0, path.Length - segmentLength));
 		if (firstLevel)
 		{
 			return directory;
 		}
-		directory = PathHelper.cj.sn(directory.Trim());
-		segmentLength = PathHelper.cj.sm(directory, ResourceStrings.Get(1077671541));
+		directory = PathHelper.Paths.WithoutSeparator(directory.Trim());
+		segmentLength = PathHelper.Paths.LastSegmentLength(directory, ResourceStrings.Get(1077671541));
 		if (segmentLength == -1)
 		{
 			return result;
@@ -538,7 +538,7 @@ internal sealed partial class Launcher
 		{
 			return result;
 		}
-		return PathHelper.cj.sm(directory.Substring(0, directory.Length - segmentLength));
+		return PathHelper.Paths.WithSeparator(directory.Substring(0, directory.Length - segmentLength));
 	}
 
 	internal sealed partial class LaunchSettings

@@ -5,26 +5,26 @@ using System.IO;
 /// </summary>
 internal static class PathHelper
 {
-	internal static class cj
+	internal static class Paths
 	{
 		private static readonly string separator = Path.DirectorySeparatorChar.ToString();
 
 		/// <summary>
 		///   The path with a trailing separator; an empty path stays empty.
 		/// </summary>
-		public static string sm(string path)
+		public static string WithSeparator(string path)
 		{
-			if (string.IsNullOrEmpty(path) || path.EndsWith(cj.separator))
+			if (string.IsNullOrEmpty(path) || path.EndsWith(Paths.separator))
 			{
 				return path;
 			}
-			return path + cj.separator;
+			return path + Paths.separator;
 		}
 
 		/// <summary>
 		///   The length of the last segment after the separator, -1 when there is none.
 		/// </summary>
-		public static int sm(string path, string separator)
+		public static int LastSegmentLength(string path, string separator)
 		{
 			int index = path.LastIndexOf(separator);
 			if (index < 0)
@@ -37,11 +37,11 @@ internal static class PathHelper
 		/// <summary>
 		///   The path without a trailing separator.
 		/// </summary>
-		public static string sn(string path)
+		public static string WithoutSeparator(string path)
 		{
-			if (path.EndsWith(cj.separator))
+			if (path.EndsWith(Paths.separator))
 			{
-				return path.Substring(0, path.Length - cj.separator.Length);
+				return path.Substring(0, path.Length - Paths.separator.Length);
 			}
 			return path;
 		}
@@ -49,9 +49,9 @@ internal static class PathHelper
 		/// <summary>
 		///   The name of the last segment, a trailing separator ignored.
 		/// </summary>
-		public static string so(string path)
+		public static string LastSegmentName(string path)
 		{
-			return Path.GetFileName(cj.sn(path));
+			return Path.GetFileName(Paths.WithoutSeparator(path));
 		}
 	}
 }

@@ -32,7 +32,7 @@ internal sealed class ShortcutInfo
 	/// </summary>
 	public void wi()
 	{
-		this.defaultDirectory = PathHelper.cj.sm(PathHelper.cj.sm(this.rootDirectory) + "Data");
+		this.defaultDirectory = PathHelper.Paths.WithSeparator(PathHelper.Paths.WithSeparator(this.rootDirectory) + "Data");
 		this.searchResult = Directory.Exists(this.defaultDirectory) ? ResultCode.Ok : ResultCode.NotFound;
 	}
 
@@ -51,7 +51,7 @@ internal sealed class ShortcutInfo
 		{
 			path = this.defaultDirectory;
 		}
-		path = PathHelper.cj.sm(path);
+		path = PathHelper.Paths.WithSeparator(path);
 		if (!File.Exists(path + "Database.ini"))
 		{
 			return result;

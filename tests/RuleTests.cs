@@ -63,13 +63,13 @@ public class RuleTests : IDisposable
 	{
 		string sep = Path.DirectorySeparatorChar.ToString();
 		string dir = sep + "root" + sep + "GAMES1";
-		Assert.Equal(dir + sep, PathHelper.cj.sm(dir));
-		Assert.Equal(dir + sep, PathHelper.cj.sm(dir + sep));
-		Assert.Equal(string.Empty, PathHelper.cj.sm(string.Empty));
-		Assert.Equal(6, PathHelper.cj.sm(dir, sep));
-		Assert.Equal(-1, PathHelper.cj.sm("GAMES1", sep));
-		Assert.Equal(dir, PathHelper.cj.sn(dir + sep));
-		Assert.Equal("GAMES1", PathHelper.cj.so(dir + sep));
+		Assert.Equal(dir + sep, PathHelper.Paths.WithSeparator(dir));
+		Assert.Equal(dir + sep, PathHelper.Paths.WithSeparator(dir + sep));
+		Assert.Equal(string.Empty, PathHelper.Paths.WithSeparator(string.Empty));
+		Assert.Equal(6, PathHelper.Paths.LastSegmentLength(dir, sep));
+		Assert.Equal(-1, PathHelper.Paths.LastSegmentLength("GAMES1", sep));
+		Assert.Equal(dir, PathHelper.Paths.WithoutSeparator(dir + sep));
+		Assert.Equal("GAMES1", PathHelper.Paths.LastSegmentName(dir + sep));
 	}
 
 	[Fact]
