@@ -8,7 +8,7 @@ internal sealed class ConfigStore
 {
 	private XmlSettings settings;
 
-	public bool aav()
+	public bool Open()
 	{
 		bool result = false;
 		string directory = Launcher.GetCommonDataDirectory();
@@ -25,18 +25,18 @@ internal sealed class ConfigStore
 		return result;
 	}
 
-	public bool ua(string key, out string path)
+	public bool TryGetDirectory(string key, out string path)
 	{
 		path = this.settings.GetString("directories", key, string.Empty);
 		return path != string.Empty;
 	}
 
-	public void ua(string key, string path)
+	public void SetDirectory(string key, string path)
 	{
 		this.settings.SetString("directories", key, path, false);
 	}
 
-	public void aay()
+	public void Save()
 	{
 		this.settings.Save();
 	}

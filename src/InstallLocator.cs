@@ -15,24 +15,24 @@ internal sealed class InstallLocator
 		this.gameDirectory = gameDirectory;
 	}
 
-	public void yh()
+	public void Read()
 	{
 		ScriptRunner runner = new ScriptRunner(this.gameDirectory + "Game.ini");
-		this.rootDirectory = PathHelper.Paths.WithSeparator(runner.__n85af12f440aa423b7bb3f1b7("Game", "Root", string.Empty));
-		this.versionText = runner.__n85af12f440aa423b7bb3f1b7("Game", "Version", string.Empty);
+		this.rootDirectory = PathHelper.Paths.WithSeparator(runner.ReadValue("Game", "Root", string.Empty));
+		this.versionText = runner.ReadValue("Game", "Version", string.Empty);
 	}
 
-	public string ou()
+	public string RootDirectory()
 	{
 		return this.rootDirectory;
 	}
 
-	public string ov()
+	public string VersionText()
 	{
 		return this.versionText;
 	}
 
-	public decimal yg()
+	public decimal Version()
 	{
 		decimal result;
 		decimal.TryParse(this.versionText.Replace(ResourceStrings.Get(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out result);

@@ -214,10 +214,10 @@ internal sealed partial class Launcher
 		if (this.GetRunMode() == RunMode.Extended && current.vy().td() == ResultCode.NotFound)
 		{
 			ConfigStore storedConfig = new ConfigStore();
-			if (storedConfig.aav())
+			if (storedConfig.Open())
 			{
 				string storedPath;
-				if (storedConfig.ua(current.ke(), out storedPath))
+				if (storedConfig.TryGetDirectory(current.ke(), out storedPath))
 				{
 					current.ju(storedPath);
 				}
@@ -232,10 +232,10 @@ internal sealed partial class Launcher
 				return result;
 			}
 			ConfigStore config = new ConfigStore();
-			if (config.aav())
+			if (config.Open())
 			{
-				config.ua(current.vy().zs().th, selectedPath);
-				config.aay();
+				config.SetDirectory(current.vy().zs().th, selectedPath);
+				config.Save();
 			}
 			current.ju(selectedPath);
 		}
@@ -259,7 +259,7 @@ internal sealed partial class Launcher
 		current.kb(current.vz().Take().sy);
 		current.kc(current.vz().Take().sx);
 		ScriptRunner runner = new ScriptRunner(current.jy() + ResourceStrings.Get(1077668297));
-		current.kf(runner.__n85af12f440aa423b7bb3f1b7(ResourceStrings.Get(1077668342), ResourceStrings.Get(1077668324), string.Empty));
+		current.kf(runner.ReadValue(ResourceStrings.Get(1077668342), ResourceStrings.Get(1077668324), string.Empty));
 		result = true;
 		return result;
 	}
@@ -301,10 +301,10 @@ internal sealed partial class Launcher
 			return result;
 		}
 		InstallLocator locator = new InstallLocator(this.GetSettings().jx());
-		locator.yh();
-		this.GetSettings().jy(locator.ou());
-		this.GetSettings().jw(locator.ov());
-		this.GetSettings().js(locator.yg());
+		locator.Read();
+		this.GetSettings().jy(locator.RootDirectory());
+		this.GetSettings().jw(locator.VersionText());
+		this.GetSettings().js(locator.Version());
 		if (!Directory.Exists(this.GetSettings().jy()))
 		{
 			this.ShowError(string.Format(ResourceStrings.Get(1077669619), this.GetSettings().jy()));

@@ -13,7 +13,7 @@ internal sealed class ScriptRunner
 		this.fileName = fileName;
 	}
 
-	public string __n85af12f440aa423b7bb3f1b7(string section, string key, string defaultValue)
+	public string ReadValue(string section, string key, string defaultValue)
 	{
 		string result = defaultValue;
 		if (!File.Exists(this.fileName))

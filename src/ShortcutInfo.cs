@@ -57,7 +57,7 @@ internal sealed class ShortcutInfo
 			return result;
 		}
 		ScriptRunner runner = new ScriptRunner(path + "Database.ini");
-		this.info = new Info(runner.__n85af12f440aa423b7bb3f1b7("Database", "Id", string.Empty), runner.__n85af12f440aa423b7bb3f1b7("Database", "Name", string.Empty));
+		this.info = new Info(runner.ReadValue("Database", "Id", string.Empty), runner.ReadValue("Database", "Name", string.Empty));
 		this.dataDirectory = path;
 		result = true;
 		return result;

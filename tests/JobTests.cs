@@ -106,9 +106,9 @@ public class JobTests : IDisposable
 		string data = Path.Combine(this.home, "elsewhere");
 		string root = this.MakeRoot(data, id);
 		ConfigStore config = new ConfigStore();
-		Assert.True(config.aav());
-		config.ua(id, data);
-		config.aay();
+		Assert.True(config.Open());
+		config.SetDirectory(id, data);
+		config.Save();
 		Assert.True(Run(60, this.ExtendedArguments(root, id)));
 		Assert.Equal(26, Table(data, "Entries").Rows.Count);
 	}
