@@ -225,13 +225,13 @@ internal sealed partial class Launcher
 		/// </summary>
 		public void BeginUpdate()
 		{
-			this.wasReadOnly = this.vy().kt;
-			this.vy().kt = false;
+			this.wasReadOnly = this.vy().ReadOnly;
+			this.vy().ReadOnly = false;
 		}
 
 		public void EndUpdate()
 		{
-			this.vy().kt = this.wasReadOnly;
+			this.vy().ReadOnly = this.wasReadOnly;
 		}
 	}
 }

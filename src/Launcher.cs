@@ -206,12 +206,12 @@ internal sealed partial class Launcher
 		}
 		Launcher.LaunchSettings current = this.GetSettings();
 		current.js(new Session());
-		current.vx().ru(string.Format(ResourceStrings.Get(1077668654), this.GetBaseDirectory()), ResourceStrings.Get(1077668041), Session.SessionState.Started);
-		current.vx().zd(current.jy());
-		current.js(current.vx().zh());
-		current.vy().kt = true;
-		current.vy().wi();
-		if (this.GetRunMode() == RunMode.Extended && current.vy().td() == ResultCode.NotFound)
+		current.vx().Report(string.Format(ResourceStrings.Get(1077668654), this.GetBaseDirectory()), ResourceStrings.Get(1077668041), Session.SessionState.Started);
+		current.vx().Attach(current.jy());
+		current.js(current.vx().CreateDatabase());
+		current.vy().ReadOnly = true;
+		current.vy().Initialize();
+		if (this.GetRunMode() == RunMode.Extended && current.vy().SearchResult() == ResultCode.NotFound)
 		{
 			ConfigStore storedConfig = new ConfigStore();
 			if (storedConfig.Open())
@@ -223,41 +223,41 @@ internal sealed partial class Launcher
 				}
 			}
 		}
-		if (!current.vy().zv(current.ju()))
+		if (!current.vy().OpenDirectory(current.ju()))
 		{
 			this.ShowInfo(string.Format(ResourceStrings.Get(1077668094), this.GetAppTitle()));
-			string selectedPath = current.vy().td(owner);
-			if (!current.vy().zv(selectedPath))
+			string selectedPath = current.vy().BrowseForFolder(owner);
+			if (!current.vy().OpenDirectory(selectedPath))
 			{
 				return result;
 			}
 			ConfigStore config = new ConfigStore();
 			if (config.Open())
 			{
-				config.SetDirectory(current.vy().zs().th, selectedPath);
+				config.SetDirectory(current.vy().GetInfo().Id, selectedPath);
 				config.Save();
 			}
 			current.ju(selectedPath);
 		}
-		current.js(current.vx().zi());
+		current.js(current.vx().CreateRecordStore());
 		current.vz().Put(current.jz());
-		current.vz().kt = true;
-		current.vz().wi();
+		current.vz().ReadOnly = true;
+		current.vz().Initialize();
 		if (string.IsNullOrEmpty(current.ka()))
 		{
-			current.js(PathResolver.si(current.vz(), current.vu()));
+			current.js(PathResolver.FindRecord(current.vz(), current.vu()));
 		}
 		else
 		{
-			current.js(PathResolver.si(current.vz(), current.ka()));
+			current.js(PathResolver.FindRecord(current.vz(), current.ka()));
 		}
-		current.ka(current.wa().om);
-		current.js(current.wa().oi);
+		current.ka(current.wa().Name);
+		current.js(current.wa().Id);
 		current.jt(string.Format(ResourceStrings.Get(1077668311), current.js(), current.ka()));
-		current.ke(current.vy().zs().th);
-		current.jv(current.vy().zs().ti);
-		current.kb(current.vz().Take().sy);
-		current.kc(current.vz().Take().sx);
+		current.ke(current.vy().GetInfo().Id);
+		current.jv(current.vy().GetInfo().Name);
+		current.kb(current.vz().Take().Name);
+		current.kc(current.vz().Take().FullPath);
 		ScriptRunner runner = new ScriptRunner(current.jy() + ResourceStrings.Get(1077668297));
 		current.kf(runner.ReadValue(ResourceStrings.Get(1077668342), ResourceStrings.Get(1077668324), string.Empty));
 		result = true;

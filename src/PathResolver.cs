@@ -33,14 +33,14 @@ internal static class PathResolver
 		return result;
 	}
 
-	public static RecordEntry si(RecordStore store, int id)
+	public static RecordEntry FindRecord(RecordStore store, int id)
 	{
-		return store.ReadRecords().Find(entry => entry.oi == id);
+		return store.ReadRecords().Find(entry => entry.Id == id);
 	}
 
-	public static RecordEntry si(RecordStore store, string name)
+	public static RecordEntry FindRecord(RecordStore store, string name)
 	{
-		return store.ReadRecords().Find(entry => entry.om == name);
+		return store.ReadRecords().Find(entry => entry.Name == name);
 	}
 
 	internal static class ParamBuilder

@@ -8,9 +8,9 @@ using System.IO;
 public class RecordStoreBase
 {
 	/// <summary>
-	///   Read-only: once applied by wi(), the service refuses to store values.
+	///   Read-only: once applied by Initialize(), the service refuses to store values.
 	/// </summary>
-	public bool kt;
+	public bool ReadOnly;
 
 	private RecordService service;
 
@@ -22,9 +22,9 @@ public class RecordStoreBase
 	/// <summary>
 	///   Applies the read-only flag to the service.
 	/// </summary>
-	public void wi()
+	public void Initialize()
 	{
-		this.service.SetReadOnly(this.kt);
+		this.service.SetReadOnly(this.ReadOnly);
 	}
 
 	protected ResultReader CreateCommand(string name, bool wait)
@@ -95,14 +95,14 @@ public sealed class ResultReader
 /// </summary>
 public sealed class Row
 {
-	public readonly string sy;
+	public readonly string Name;
 
-	public readonly string sx;
+	public readonly string FullPath;
 
 	public Row(string name, string path)
 	{
-		this.sy = name;
-		this.sx = path;
+		this.Name = name;
+		this.FullPath = path;
 	}
 }
 
@@ -111,7 +111,7 @@ public sealed class Row
 /// </summary>
 public sealed class RecordEntry
 {
-	public readonly int oi;
+	public readonly int Id;
 
 	public readonly DateTime Created;
 
@@ -119,15 +119,15 @@ public sealed class RecordEntry
 
 	public readonly RecordKind Kind;
 
-	public readonly string om;
+	public readonly string Name;
 
 	public RecordEntry(int id, DateTime created, DateTime updated, RecordKind kind, string name)
 	{
-		this.oi = id;
+		this.Id = id;
 		this.Created = created;
 		this.Updated = updated;
 		this.Kind = kind;
-		this.om = name;
+		this.Name = name;
 	}
 }
 

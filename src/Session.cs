@@ -16,7 +16,7 @@ internal sealed class Session
 	/// <summary>
 	///   Records the state of the session.
 	/// </summary>
-	public void ru(string text, string source, SessionState state)
+	public void Report(string text, string source, SessionState state)
 	{
 		Trace.WriteLine(state + ": " + text, source);
 	}
@@ -24,18 +24,18 @@ internal sealed class Session
 	/// <summary>
 	///   Attaches to the host installed in the given root folder.
 	/// </summary>
-	public void zd(string rootDirectory)
+	public void Attach(string rootDirectory)
 	{
 		this.rootDirectory = rootDirectory;
 		this.service = new RecordService(rootDirectory);
 	}
 
-	public ShortcutInfo zh()
+	public ShortcutInfo CreateDatabase()
 	{
 		return new ShortcutInfo(this.rootDirectory);
 	}
 
-	public RecordStore zi()
+	public RecordStore CreateRecordStore()
 	{
 		RecordStore result = new RecordStore();
 		result.SetService(this.service);

@@ -13,7 +13,7 @@ internal sealed class ShortcutInfo
 	/// <summary>
 	///   Read-only: Insert and Delete refuse while set.
 	/// </summary>
-	public bool kt;
+	public bool ReadOnly;
 
 	private string rootDirectory;
 	private string defaultDirectory;
@@ -30,13 +30,13 @@ internal sealed class ShortcutInfo
 	/// <summary>
 	///   Looks for the host's default data directory under the root.
 	/// </summary>
-	public void wi()
+	public void Initialize()
 	{
 		this.defaultDirectory = PathHelper.Paths.WithSeparator(PathHelper.Paths.WithSeparator(this.rootDirectory) + "Data");
 		this.searchResult = Directory.Exists(this.defaultDirectory) ? ResultCode.Ok : ResultCode.NotFound;
 	}
 
-	public ResultCode td()
+	public ResultCode SearchResult()
 	{
 		return this.searchResult;
 	}
@@ -44,7 +44,7 @@ internal sealed class ShortcutInfo
 	/// <summary>
 	///   Opens the database in the given folder, the default one when empty.
 	/// </summary>
-	public bool zv(string path)
+	public bool OpenDirectory(string path)
 	{
 		bool result = false;
 		if (string.IsNullOrEmpty(path))
@@ -63,7 +63,7 @@ internal sealed class ShortcutInfo
 		return result;
 	}
 
-	public Info zs()
+	public Info GetInfo()
 	{
 		return this.info;
 	}
@@ -76,7 +76,7 @@ internal sealed class ShortcutInfo
 	/// <summary>
 	///   Asks for a folder; the chosen folder, or empty.
 	/// </summary>
-	public string td(IntPtr owner)
+	public string BrowseForFolder(IntPtr owner)
 	{
 		string result = string.Empty;
 		using (FolderBrowserDialog dialog = new FolderBrowserDialog())
@@ -163,7 +163,7 @@ internal sealed class ShortcutInfo
 
 	private void CheckWritable()
 	{
-		if (this.kt)
+		if (this.ReadOnly)
 		{
 			throw new InvalidOperationException("The database is read-only.");
 		}
@@ -174,14 +174,14 @@ internal sealed class ShortcutInfo
 	/// </summary>
 	internal sealed class Info
 	{
-		public readonly string th;
+		public readonly string Id;
 
-		public readonly string ti;
+		public readonly string Name;
 
 		public Info(string id, string name)
 		{
-			this.th = id;
-			this.ti = name;
+			this.Id = id;
+			this.Name = name;
 		}
 	}
 }

@@ -93,9 +93,9 @@ public class RuleTests : IDisposable
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tables", table), Path.Combine(this.home, table));
 		}
 		ShortcutInfo database = new ShortcutInfo(this.home);
-		database.wi();
-		Assert.True(database.zv(this.home));
-		Assert.Equal("DB1", database.zs().th);
+		database.Initialize();
+		Assert.True(database.OpenDirectory(this.home));
+		Assert.Equal("DB1", database.GetInfo().Id);
 		return database;
 	}
 
@@ -149,7 +149,7 @@ public class RuleTests : IDisposable
 	public void ReadOnlyDatabaseRefusesInsert()
 	{
 		ShortcutInfo database = this.OpenDatabase();
-		database.kt = true;
+		database.ReadOnly = true;
 		Assert.Throws<InvalidOperationException>(() => InsertEntry(database, 1, "A"));
 		Assert.Equal(-1, Maximum(database, null));
 	}
