@@ -25,199 +25,194 @@ internal sealed partial class Launcher
 			this.scriptValue = string.Empty;
 		}
 
-		public string js()
+		public string GetTargetDirectory()
 		{
 			return this.targetDirectory;
 		}
 
-		public void js(string value)
+		public void SetTargetDirectory(string value)
 		{
 			this.targetDirectory = value;
 		}
 
-		public string jt()
+		public string GetFilePath()
 		{
 			return this.filePath;
 		}
 
-		public void jt(string value)
+		public void SetFilePath(string value)
 		{
 			this.filePath = value;
 		}
 
-		public string ju()
+		public string GetInstallPath()
 		{
 			return this.installPath;
 		}
 
-		public void ju(string value)
+		public void SetInstallPath(string value)
 		{
 			this.installPath = value;
 		}
 
-		public void jv(string value)
+		public void SetProductName(string value)
 		{
 			this.productName = value;
 		}
 
-		public string jw()
+		public string GetVersionText()
 		{
 			return this.versionText;
 		}
 
-		public void jw(string value)
+		public void SetVersionText(string value)
 		{
 			this.versionText = value;
 		}
 
-		public string jx()
+		public string GetGameDirectory()
 		{
 			return this.gameDirectory;
 		}
 
-		public void jx(string value)
+		public void SetGameDirectory(string value)
 		{
 			this.gameDirectory = value;
 		}
 
-		public string jy()
+		public string GetRootDirectory()
 		{
 			return this.rootDirectory;
 		}
 
-		public void jy(string value)
+		public void SetRootDirectory(string value)
 		{
 			this.rootDirectory = value;
 		}
 
-		public string jz()
+		public string GetDirectoryName()
 		{
 			return this.directoryName;
 		}
 
-		public void jz(string value)
+		public void SetDirectoryName(string value)
 		{
 			this.directoryName = value;
 		}
 
-		public string ka()
+		public string GetFileName()
 		{
 			return this.fileName;
 		}
 
-		public void ka(string value)
+		public void SetFileName(string value)
 		{
 			this.fileName = value;
 		}
 
-		public void kb(string value)
+		public void SetRecordName(string value)
 		{
 			this.recordName = value;
 		}
 
-		public void kc(string value)
+		public void SetRecordKey(string value)
 		{
 			this.recordKey = value;
 		}
 
-		public void kd(string value)
+		public void SetVariantKey(string value)
 		{
 			this.variantKey = value;
 		}
 
-		public string ke()
+		public string GetProductId()
 		{
 			return this.productId;
 		}
 
-		public void ke(string value)
+		public void SetProductId(string value)
 		{
 			this.productId = value;
 		}
 
-		public void kf(string value)
+		public void SetScriptValue(string value)
 		{
 			this.scriptValue = value;
 		}
 
-		public void js(decimal value)
+		public void SetVersion(decimal value)
 		{
 			this.version = value;
 		}
 
-		public void js(int value)
+		public void SetProductNumber(int value)
 		{
 			this.productNumber = value;
 		}
 
-		public int vu()
+		public int GetProductNumber()
 		{
 			return this.productNumber;
 		}
 
-		public void js(GameType value)
+		public void SetGameType(GameType value)
 		{
 			this.gameType = value;
 		}
 
-		public GameType vv()
+		public GameType GetGameType()
 		{
 			return this.gameType;
 		}
 
-		public void js(LaunchOption value)
+		public void SetLaunchOption(LaunchOption value)
 		{
 			this.launchOption = value;
 		}
 
-		public void js(Session value)
+		public void SetSession(Session value)
 		{
 			this.session = value;
 		}
 
-		public Session vx()
+		public Session GetSession()
 		{
 			return this.session;
 		}
 
-		public void js(ShortcutInfo value)
+		public void SetDatabase(ShortcutInfo value)
 		{
-			this.shortcut = value;
-		}
-
-		public ShortcutInfo vy()
-		{
-			return this.shortcut;
-		}
-
-		public void js(RecordStore value)
-		{
-			this.recordStore = value;
-		}
-
-		public RecordStore vz()
-		{
-			return this.recordStore;
-		}
-
-		public void js(RecordEntry value)
-		{
-			this.recordEntry = value;
-		}
-
-		public RecordEntry wa()
-		{
-			return this.recordEntry;
+			this.database = value;
 		}
 
 		public ShortcutInfo GetDatabase()
 		{
-			return this.vy();
+			return this.database;
+		}
+
+		public void SetRecordStore(RecordStore value)
+		{
+			this.recordStore = value;
+		}
+
+		public RecordStore GetRecordStore()
+		{
+			return this.recordStore;
+		}
+
+		public void SetRecordEntry(RecordEntry value)
+		{
+			this.recordEntry = value;
+		}
+
+		public RecordEntry GetRecordEntry()
+		{
+			return this.recordEntry;
 		}
 
 		public string GetDataDirectory()
 		{
-			return this.vy().GetDataDirectory();
+			return this.GetDatabase().GetDataDirectory();
 		}
 
 		/// <summary>
@@ -225,13 +220,13 @@ internal sealed partial class Launcher
 		/// </summary>
 		public void BeginUpdate()
 		{
-			this.wasReadOnly = this.vy().ReadOnly;
-			this.vy().ReadOnly = false;
+			this.wasReadOnly = this.GetDatabase().ReadOnly;
+			this.GetDatabase().ReadOnly = false;
 		}
 
 		public void EndUpdate()
 		{
-			this.vy().ReadOnly = this.wasReadOnly;
+			this.GetDatabase().ReadOnly = this.wasReadOnly;
 		}
 	}
 }

@@ -41,7 +41,7 @@ internal sealed partial class Launcher
 
 	public string GetSettingsFilePath()
 	{
-		return this.GetSettings().js() + ResourceStrings.Get(1077668358);
+		return this.GetSettings().GetTargetDirectory() + ResourceStrings.Get(1077668358);
 	}
 
 	public static string GetCommonDataDirectory()
@@ -205,61 +205,61 @@ internal sealed partial class Launcher
 			return result;
 		}
 		Launcher.LaunchSettings current = this.GetSettings();
-		current.js(new Session());
-		current.vx().Report(string.Format(ResourceStrings.Get(1077668654), this.GetBaseDirectory()), ResourceStrings.Get(1077668041), Session.SessionState.Started);
-		current.vx().Attach(current.jy());
-		current.js(current.vx().CreateDatabase());
-		current.vy().ReadOnly = true;
-		current.vy().Initialize();
-		if (this.GetRunMode() == RunMode.Extended && current.vy().SearchResult() == ResultCode.NotFound)
+		current.SetSession(new Session());
+		current.GetSession().Report(string.Format(ResourceStrings.Get(1077668654), this.GetBaseDirectory()), ResourceStrings.Get(1077668041), Session.SessionState.Started);
+		current.GetSession().Attach(current.GetRootDirectory());
+		current.SetDatabase(current.GetSession().CreateDatabase());
+		current.GetDatabase().ReadOnly = true;
+		current.GetDatabase().Initialize();
+		if (this.GetRunMode() == RunMode.Extended && current.GetDatabase().SearchResult() == ResultCode.NotFound)
 		{
 			ConfigStore storedConfig = new ConfigStore();
 			if (storedConfig.Open())
 			{
 				string storedPath;
-				if (storedConfig.TryGetDirectory(current.ke(), out storedPath))
+				if (storedConfig.TryGetDirectory(current.GetProductId(), out storedPath))
 				{
-					current.ju(storedPath);
+					current.SetInstallPath(storedPath);
 				}
 			}
 		}
-		if (!current.vy().OpenDirectory(current.ju()))
+		if (!current.GetDatabase().OpenDirectory(current.GetInstallPath()))
 		{
 			this.ShowInfo(string.Format(ResourceStrings.Get(1077668094), this.GetAppTitle()));
-			string selectedPath = current.vy().BrowseForFolder(owner);
-			if (!current.vy().OpenDirectory(selectedPath))
+			string selectedPath = current.GetDatabase().BrowseForFolder(owner);
+			if (!current.GetDatabase().OpenDirectory(selectedPath))
 			{
 				return result;
 			}
 			ConfigStore config = new ConfigStore();
 			if (config.Open())
 			{
-				config.SetDirectory(current.vy().GetInfo().Id, selectedPath);
+				config.SetDirectory(current.GetDatabase().GetInfo().Id, selectedPath);
 				config.Save();
 			}
-			current.ju(selectedPath);
+			current.SetInstallPath(selectedPath);
 		}
-		current.js(current.vx().CreateRecordStore());
-		current.vz().Put(current.jz());
-		current.vz().ReadOnly = true;
-		current.vz().Initialize();
-		if (string.IsNullOrEmpty(current.ka()))
+		current.SetRecordStore(current.GetSession().CreateRecordStore());
+		current.GetRecordStore().Put(current.GetDirectoryName());
+		current.GetRecordStore().ReadOnly = true;
+		current.GetRecordStore().Initialize();
+		if (string.IsNullOrEmpty(current.GetFileName()))
 		{
-			current.js(PathResolver.FindRecord(current.vz(), current.vu()));
+			current.SetRecordEntry(PathResolver.FindRecord(current.GetRecordStore(), current.GetProductNumber()));
 		}
 		else
 		{
-			current.js(PathResolver.FindRecord(current.vz(), current.ka()));
+			current.SetRecordEntry(PathResolver.FindRecord(current.GetRecordStore(), current.GetFileName()));
 		}
-		current.ka(current.wa().Name);
-		current.js(current.wa().Id);
-		current.jt(string.Format(ResourceStrings.Get(1077668311), current.js(), current.ka()));
-		current.ke(current.vy().GetInfo().Id);
-		current.jv(current.vy().GetInfo().Name);
-		current.kb(current.vz().Take().Name);
-		current.kc(current.vz().Take().FullPath);
-		ScriptRunner runner = new ScriptRunner(current.jy() + ResourceStrings.Get(1077668297));
-		current.kf(runner.ReadValue(ResourceStrings.Get(1077668342), ResourceStrings.Get(1077668324), string.Empty));
+		current.SetFileName(current.GetRecordEntry().Name);
+		current.SetProductNumber(current.GetRecordEntry().Id);
+		current.SetFilePath(string.Format(ResourceStrings.Get(1077668311), current.GetTargetDirectory(), current.GetFileName()));
+		current.SetProductId(current.GetDatabase().GetInfo().Id);
+		current.SetProductName(current.GetDatabase().GetInfo().Name);
+		current.SetRecordName(current.GetRecordStore().Take().Name);
+		current.SetRecordKey(current.GetRecordStore().Take().FullPath);
+		ScriptRunner runner = new ScriptRunner(current.GetRootDirectory() + ResourceStrings.Get(1077668297));
+		current.SetScriptValue(runner.ReadValue(ResourceStrings.Get(1077668342), ResourceStrings.Get(1077668324), string.Empty));
 		result = true;
 		return result;
 	}
@@ -286,37 +286,37 @@ internal sealed partial class Launcher
 		LaunchOption option = LaunchOption.None;
 		if (this.TryGetArgument(ResourceStrings.Get(1077668281), Environment.CommandLine, out value))
 		{
-			this.GetSettings().js(this.ParseGameType(value, out option));
-			this.GetSettings().js(option);
+			this.GetSettings().SetGameType(this.ParseGameType(value, out option));
+			this.GetSettings().SetLaunchOption(option);
 		}
-		if (this.GetSettings().vv() == GameType.None)
+		if (this.GetSettings().GetGameType() == GameType.None)
 		{
 			this.ShowError(ResourceStrings.Get(1077668260));
 			return result;
 		}
-		this.GetSettings().jx(PathHelper.Paths.WithSeparator(gameDirectory));
-		if (!Directory.Exists(this.GetSettings().jx()))
+		this.GetSettings().SetGameDirectory(PathHelper.Paths.WithSeparator(gameDirectory));
+		if (!Directory.Exists(this.GetSettings().GetGameDirectory()))
 		{
-			this.ShowError(string.Format(ResourceStrings.Get(1077668202), this.GetSettings().jx()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077668202), this.GetSettings().GetGameDirectory()));
 			return result;
 		}
-		InstallLocator locator = new InstallLocator(this.GetSettings().jx());
+		InstallLocator locator = new InstallLocator(this.GetSettings().GetGameDirectory());
 		locator.Read();
-		this.GetSettings().jy(locator.RootDirectory());
-		this.GetSettings().jw(locator.VersionText());
-		this.GetSettings().js(locator.Version());
-		if (!Directory.Exists(this.GetSettings().jy()))
+		this.GetSettings().SetRootDirectory(locator.RootDirectory());
+		this.GetSettings().SetVersionText(locator.VersionText());
+		this.GetSettings().SetVersion(locator.Version());
+		if (!Directory.Exists(this.GetSettings().GetRootDirectory()))
 		{
-			this.ShowError(string.Format(ResourceStrings.Get(1077669619), this.GetSettings().jy()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669619), this.GetSettings().GetRootDirectory()));
 			return result;
 		}
-		this.GetSettings().js(PathHelper.Paths.WithSeparator(targetDirectory));
-		if (!Directory.Exists(this.GetSettings().js()))
+		this.GetSettings().SetTargetDirectory(PathHelper.Paths.WithSeparator(targetDirectory));
+		if (!Directory.Exists(this.GetSettings().GetTargetDirectory()))
 		{
-			this.ShowError(string.Format(ResourceStrings.Get(1077669450), this.GetSettings().js()));
+			this.ShowError(string.Format(ResourceStrings.Get(1077669450), this.GetSettings().GetTargetDirectory()));
 			return result;
 		}
-		this.GetSettings().jz(PathHelper.Paths.LastSegmentName(this.GetSettings().js()));
+		this.GetSettings().SetDirectoryName(PathHelper.Paths.LastSegmentName(this.GetSettings().GetTargetDirectory()));
 		TableReader reader = new TableReader();
 		if (!reader.LoadFile(tablePath))
 		{
@@ -326,7 +326,7 @@ internal sealed partial class Launcher
 		this.GetLoadedFiles().Add(tablePath);
 		string productSection = string.Empty;
 		string variantSection = string.Empty;
-		switch (this.GetSettings().vv())
+		switch (this.GetSettings().GetGameType())
 		{
 			case GameType.First:
 			case GameType.Second:
@@ -353,19 +353,19 @@ internal sealed partial class Launcher
 				{
 					break;
 				}
-				this.GetSettings().js(Convert.ToInt32(value));
+				this.GetSettings().SetProductNumber(Convert.ToInt32(value));
 				failed = !reader.TryGetField(ResourceStrings.Get(1077669678), out value);
 				if (failed)
 				{
 					break;
 				}
-				this.GetSettings().ke(value);
+				this.GetSettings().SetProductId(value);
 				productFound = true;
 			}
 			if (reader.CurrentKey() == variantSection && reader.Mode() == EntryKind.Data)
 			{
 				string fieldName = null;
-				switch (this.GetSettings().vv())
+				switch (this.GetSettings().GetGameType())
 				{
 					case GameType.First:
 						fieldName = ResourceStrings.Get(1077662393);
@@ -383,7 +383,7 @@ internal sealed partial class Launcher
 					failed = !reader.TryGetField(fieldName, out value);
 					if (!failed)
 					{
-						this.GetSettings().kd(value);
+						this.GetSettings().SetVariantKey(value);
 					}
 				}
 			}
@@ -410,43 +410,43 @@ internal sealed partial class Launcher
 		string value;
 		if (this.TryGetArgument(ResourceStrings.Get(1077668990), Environment.CommandLine, out value))
 		{
-			this.GetSettings().jt(PathHelper.Paths.WithSeparator(value));
+			this.GetSettings().SetFilePath(PathHelper.Paths.WithSeparator(value));
 		}
-		if (string.IsNullOrEmpty(this.GetSettings().jt()))
+		if (string.IsNullOrEmpty(this.GetSettings().GetFilePath()))
 		{
 			this.ShowError(ResourceStrings.Get(1077668973));
 			return result;
 		}
-		this.GetSettings().js(this.GetContainingDirectory(this.GetSettings().jt(), true));
-		this.GetSettings().jy(this.GetContainingDirectory(this.GetSettings().jt(), false));
+		this.GetSettings().SetTargetDirectory(this.GetContainingDirectory(this.GetSettings().GetFilePath(), true));
+		this.GetSettings().SetRootDirectory(this.GetContainingDirectory(this.GetSettings().GetFilePath(), false));
 		if (this.TryGetArgument(ResourceStrings.Get(1077669318), Environment.CommandLine, out value))
 		{
-			this.GetSettings().ju(value);
+			this.GetSettings().SetInstallPath(value);
 		}
 		if (this.TryGetArgument(ResourceStrings.Get(1077669367), Environment.CommandLine, out value))
 		{
-			this.GetSettings().jv(value);
+			this.GetSettings().SetProductName(value);
 		}
 		if (this.TryGetArgument(ResourceStrings.Get(1077669350), Environment.CommandLine, out value))
 		{
-			this.GetSettings().jx(PathHelper.Paths.WithSeparator(value));
+			this.GetSettings().SetGameDirectory(PathHelper.Paths.WithSeparator(value));
 		}
 		if (this.TryGetArgument(ResourceStrings.Get(1077669267), Environment.CommandLine, out value))
 		{
-			this.GetSettings().jw(value);
+			this.GetSettings().SetVersionText(value);
 		}
 		decimal version;
-		if (decimal.TryParse(this.GetSettings().jw().Replace(ResourceStrings.Get(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out version))
+		if (decimal.TryParse(this.GetSettings().GetVersionText().Replace(ResourceStrings.Get(1077664838), CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator), out version))
 		{
-			this.GetSettings().js(version);
+			this.GetSettings().SetVersion(version);
 		}
 		else
 		{
 			this.ShowError(ResourceStrings.Get(1077669278));
 			return result;
 		}
-		this.GetSettings().jz(PathHelper.Paths.LastSegmentName(this.GetSettings().js()));
-		this.GetSettings().ka(PathHelper.Paths.LastSegmentName(this.GetSettings().jt()));
+		this.GetSettings().SetDirectoryName(PathHelper.Paths.LastSegmentName(this.GetSettings().GetTargetDirectory()));
+		this.GetSettings().SetFileName(PathHelper.Paths.LastSegmentName(this.GetSettings().GetFilePath()));
 		result = true;
 		return result;
 	}
@@ -581,7 +581,7 @@ internal sealed partial class Launcher
 
 		private Session session;
 
-		private ShortcutInfo shortcut;
+		private ShortcutInfo database;
 
 		private RecordStore recordStore;
 
