@@ -14,11 +14,11 @@ public sealed class RecordStore : RecordStoreBase
 	/// <summary>
 	///   Stores a new value.
 	/// </summary>
-	/// <param name="scQuotenya">Value in text.</param>
-	public void Put(string scQuotenya)
+	/// <param name="scValue">Value in text.</param>
+	public void Put(string scValue)
 	{
 		ResultReader oReader = this.CreateCommand(ResourceStrings.Get(1077662519), false);
-		oReader.AddString(scQuotenya);
+		oReader.AddString(scValue);
 		oReader.Execute();
 	}
 
@@ -44,8 +44,8 @@ public sealed class RecordStore : RecordStoreBase
 		uint count = oReader.ReadUInt32();
 
 		// list containing the records
-		RecordList oResuls = new RecordList();
-		oResuls.Capacity = (int)count;
+		RecordList oResults = new RecordList();
+		oResults.Capacity = (int)count;
 
 		for (int i = 0; i < count; i++)
 		{
@@ -56,9 +56,9 @@ public sealed class RecordStore : RecordStoreBase
 			string scName = oReader.ReadString();
 			RecordEntry oRow = new RecordEntry(id, dtCreateTime, dtUpdateTime, kind, scName);
 
-			oResuls.Add(oRow);
+			oResults.Add(oRow);
 		}
 
-		return oResuls;
+		return oResults;
 	}
 }
