@@ -9,7 +9,7 @@ internal sealed partial class Launcher
 {
 	private StatusForm statusForm;
 
-	private bool isRunning;
+	private bool isCancelled;
 
 	private Patcher patcher;
 
@@ -54,14 +54,14 @@ internal sealed partial class Launcher
 		return this.GetBaseDirectory() + ResourceStrings.Get(1077668830);
 	}
 
-	public bool GetIsRunning()
+	public bool GetIsCancelled()
 	{
-		return this.isRunning;
+		return this.isCancelled;
 	}
 
-	public void SetIsRunning(bool value)
+	public void SetIsCancelled(bool value)
 	{
-		this.isRunning = value;
+		this.isCancelled = value;
 	}
 
 	public Patcher GetPatcher()

@@ -24,13 +24,13 @@ internal sealed class StatusForm : Form
 	{
 		this.InitializeComponent();
 
-		this.SetCurrentSession(oApplication);
+		this.SetHost(oApplication);
 	}
 
 	/// <summary>
 	///   Gets reference to parent application.
 	/// </summary>
-	public Launcher CurrentSession()
+	public Launcher Host()
 	{
 		return this.application;
 	}
@@ -38,7 +38,7 @@ internal sealed class StatusForm : Form
 	/// <summary>
 	///   Sets reference to parent application.
 	/// </summary>
-	public void SetCurrentSession(Launcher oApplication)
+	public void SetHost(Launcher oApplication)
 	{
 		this.application = oApplication;
 	}
@@ -76,9 +76,9 @@ internal sealed class StatusForm : Form
 		linkLabelStop.Visible = value;
 	}
 
-	private void LinkLabelStop_LinkClicked_(object sender, LinkLabelLinkClickedEventArgs e)
+	private void LinkLabelStop_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 	{
-		this.CurrentSession().SetIsRunning(true);
+		this.Host().SetIsCancelled(true);
 	}
 
 	protected override void Dispose(bool disposing)
@@ -120,7 +120,7 @@ internal sealed class StatusForm : Form
 		this.linkLabelStop.TabIndex = 1;
 		this.linkLabelStop.TabStop = true;
 		this.linkLabelStop.Text = ResourceStrings.Get(1077671465);
-		this.linkLabelStop.LinkClicked += new LinkLabelLinkClickedEventHandler(this.LinkLabelStop_LinkClicked_);
+		this.linkLabelStop.LinkClicked += new LinkLabelLinkClickedEventHandler(this.LinkLabelStop_LinkClicked);
 		//
 		// labelMessage
 		//
