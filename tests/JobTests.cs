@@ -6,7 +6,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-///   Each job run as a user runs it: the built program under mono, on a host made in a temp folder.
+///   The built program run as a user runs it, under mono, on a host made in a temp folder.
 /// </summary>
 public class JobTests : IDisposable
 {
